@@ -1,11 +1,10 @@
 using UnityEngine;
 using UnityStandardAssets.Characters.FirstPerson;
 
-// The host's part: one room with the seven scripts, twenty seconds of frames at 60 a second, and a line a
-// second with what each script has done.
+// The host's part: one room with the seven scripts, 20 seconds of frames at 60 a second, a line a second.
 public static class Program {
 
-	static GameObject Box(string name, Vector3 center, Vector3 size) {
+	public static GameObject Box(string name, Vector3 center, Vector3 size) {
 		GameObject box = new GameObject(name);
 		box.transform.position = center;
 		box.AddComponent<Collider>().size = size;
@@ -15,7 +14,7 @@ public static class Program {
 	public static void Main() {
 		Screen.width = 1280;
 		Screen.height = 720;
-		// A room 30 m square and 4 m high: floor, ceiling and four walls.
+		// A room 30 m square and 4 m high.
 		Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(32f, 1f, 32f));
 		Box("Ceiling", new Vector3(0f, 4.5f, 0f), new Vector3(32f, 1f, 32f));
 		for(int side = -1; side <= 1; side += 2) {
@@ -26,7 +25,7 @@ public static class Program {
 		GameObject player = new GameObject("Player");
 		FirstPersonController controller = player.AddComponent<FirstPersonController>();
 		controller.enabled = false;
-		// The player turns on the spot, so the camera's copy and the creature's search turn with it.
+		// The player turns on the spot, and the camera with it.
 		player.AddComponent<Spinner>().Spin = new Vector3(0f, 18f, 0f);
 		GameObject playerCamera = new GameObject("PlayerCamera") { tag = "MainCamera" };
 		playerCamera.transform.parent = player.transform;
@@ -57,14 +56,14 @@ public static class Program {
 		Camera mirrorCamera = mirror.AddComponent<Camera>();
 		RenderTextureRecursion recursion = mirror.AddComponent<RenderTextureRecursion>();
 		recursion.materials = new Material[] { new Material() };
-		recursion.main = new RenderTexture(256, 256);
-		recursion.back = new RenderTexture(256, 256);
+		recursion.main = new RenderTexture(1, 1);
+		recursion.back = new RenderTexture(1, 1);
 		recursion.size = new Vector2(2f, 2f);
 		recursion.minFrameTime = 0.5f;
 		recursion.maxFrameTime = 1.5f;
 
 		for(int frame = 1; frame <= 1200; frame++) {
-			// Keypad Enter twice, and the creature's jobs set by hand as another script would.
+			// Keypad Enter twice; the creature's jobs set by hand, as another script would.
 			if(frame == 300 || frame == 900) { Input.Press(KeyCode.KeypadEnter); }
 			if(frame == 180) { beast.Charge = true; }
 			if(frame == 480) { beast.Follow = true; }
@@ -75,8 +74,8 @@ public static class Program {
 			if(frame % 60 == 0) {
 				Vector3 at = creature.transform.position;
 				System.Console.WriteLine($"t={frame / 60,2}s creature {at} {Vector3.Distance(at, playerCamera.transform.position):F1} m{(beast.Banished ? " banished" : "")}"
-					+ $" | enemy {(enemyRenderer.enabled ? "shown at " + encounter.transform.position : "hidden")} | cursor {Cursor.lockState}, controller {(controller.enabled ? "on" : "off")}"
-					+ $" | spinner forward {player.transform.forward} | look-at forward {watcher.transform.forward} | copy {copy.transform.localPosition} forward {copy.transform.forward}"
+					+ $" | enemy {(enemyRenderer.enabled ? "shown " + encounter.transform.position : "hidden")} | cursor {Cursor.lockState}, controller {(controller.enabled ? "on" : "off")}"
+					+ $" | spinner {player.transform.forward} | look-at {watcher.transform.forward} | copy {copy.transform.localPosition} {copy.transform.forward}"
 					+ $" | mirror records into {(mirrorCamera.targetTexture == recursion.main ? "main" : "back")} {recursion.main.width}x{recursion.main.height}");
 			}
 		}

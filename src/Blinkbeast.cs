@@ -162,10 +162,10 @@ public class Blinkbeast : MonoBehaviour {
 		Vector3 dir = forward * Mathf.Cos(angle) + right * Mathf.Sin(angle) + new Vector3(0f, height, 0f); 
 		Ray ray = new Ray(PlayerCamera.transform.position, dir);
 		RaycastHit[] hits = Physics.RaycastAll(ray);
+		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		// With no hit in the chosen direction the creature stays where it is.
 		if(hits.Length > 0) {
-			// hits[0] is taken as the nearest wall, but RaycastAll does not sort its results. A
-			// wall closer than minDistanceFromPlayer plus the margin makes the far point nearer
+			// A wall closer than minDistanceFromPlayer plus the margin makes the far point nearer
 			// than the near point.
 			Vector3 maxDistancePoint = ray.origin + ray.direction.normalized * Mathf.Min(maxDistanceFromPlayer, hits[0].distance-minDistanceFromWalls);
 			Vector3 minDistancePoint = ray.origin + ray.direction.normalized * minDistanceFromPlayer;

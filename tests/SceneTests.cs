@@ -35,7 +35,6 @@ public class SceneTests {
 		GameObject player = new GameObject("Player");
 		FirstPersonController controller = player.AddComponent<FirstPersonController>();
 		new GameObject("Camera").AddComponent<LockCursor>().transform.parent = player.transform;
-		TextWriter console = System.Console.Out;
 		StringWriter log = new StringWriter();
 		System.Console.SetOut(log);
 		Input.Press(KeyCode.KeypadEnter);
@@ -44,7 +43,6 @@ public class SceneTests {
 		Assert.True(controller.enabled);
 		Input.Press(KeyCode.KeypadEnter);
 		Run(1, 0.1f);
-		System.Console.SetOut(console);
 		Assert.Equal(CursorLockMode.None, Cursor.lockState);
 		Assert.False(controller.enabled);
 		Assert.Equal("Lock\nUnlock\n", log.ToString().Replace("\r", ""));
@@ -101,8 +99,7 @@ public class SceneTests {
 		Screen.height = 1080;
 		Camera camera = new GameObject("Mirror").AddComponent<Camera>();
 		RenderTextureRecursion recursion = camera.gameObject.AddComponent<RenderTextureRecursion>();
-		Material material = new Material();
-		recursion.materials = new Material[] { material };
+		recursion.materials = new[] { new Material() };
 		recursion.main = new RenderTexture(16, 16);
 		recursion.back = new RenderTexture(16, 16);
 		recursion.minFrameTime = recursion.maxFrameTime = 0.5f;
@@ -112,9 +109,9 @@ public class SceneTests {
 		Run(5, 0.1f);
 		Assert.Equal(new[] { width, height, width, height }, new[] { recursion.main.width, recursion.main.height, recursion.back.width, recursion.back.height });
 		Assert.Same(recursion.back, camera.targetTexture);
-		Assert.Same(recursion.main, material.GetTexture("_Hole"));
+		Assert.Same(recursion.main, recursion.materials[0].GetTexture("_Hole"));
 		Run(2, 0.1f);
 		Assert.Same(recursion.main, camera.targetTexture);
-		Assert.Same(recursion.back, material.GetTexture("_Hole"));
+		Assert.Same(recursion.back, recursion.materials[0].GetTexture("_Hole"));
 	}
 }

@@ -15,11 +15,4 @@ public static class TestScene {
 	public static void Near(Vector3 expected, Vector3 actual) {
 		Assert.True(Vector3.Distance(expected, actual) < 0.001f, "expected " + expected + ", got " + actual);
 	}
-
-	public static GameObject Box(string name, Vector3 center, Vector3 size) {
-		GameObject box = new GameObject(name);
-		box.transform.position = center;
-		box.AddComponent<Collider>().size = size;
-		return box;
-	}
 }

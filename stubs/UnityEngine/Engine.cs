@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, which is not rebuilt: game objects, components, the frame loop, input,
-// the cursor and the log. Cameras, renderers, materials and textures hold their settings; nothing is drawn.
+// A stand-in for the Unity engine, which is not rebuilt: objects, the frame loop, input, the cursor, the
+// log; cameras, renderers and materials hold their settings, and nothing is drawn.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +51,6 @@ namespace UnityEngine {
 		internal IEnumerator routine;
 		internal float waitLeft;
 
-		// Runs the routine to its next yield; false once it has ended.
 		internal bool Step() {
 			if(!routine.MoveNext()) { return false; }
 			waitLeft = (routine.Current as WaitForSeconds)?.seconds ?? 0f;
@@ -68,7 +67,7 @@ namespace UnityEngine {
 		public static float deltaTime { get; internal set; }
 	}
 
-	/// <summary> The host's side of the engine: runs a frame, clears the scene. </summary>
+	// The host's side: runs a frame, clears the scene.
 	public static class Engine {
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -99,12 +98,10 @@ namespace UnityEngine {
 		public static void Reset() {
 			components.Clear();
 			coroutines.Clear();
-			Cursor.lockState = CursorLockMode.None;
 		}
 
 		static void Call(MonoBehaviour behaviour, string name) {
-			MethodInfo method = behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+			behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
 		}
 	}
 
@@ -113,7 +110,7 @@ namespace UnityEngine {
 	public static class Input {
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
-		/// <summary> The host presses a key: it is down in the next frame only. </summary>
+		// The host presses a key: it is down in the next frame only.
 		public static void Press(KeyCode key) => keysDown.Add(key);
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 	}
@@ -129,7 +126,7 @@ namespace UnityEngine {
 		public static void Log(object message) => System.Console.WriteLine(message);
 	}
 
-	/// <summary> The screen's size in pixels, which the host sets. </summary>
+	// Set by the host.
 	public static class Screen {
 		public static int width, height;
 	}

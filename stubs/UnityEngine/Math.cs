@@ -1,6 +1,5 @@
-// A stand-in for the Unity engine, which is not rebuilt: vectors, quaternions, transforms, Mathf and
-// Random, on the engine's left-handed axes (x right, y up, z forward). The quaternion math is
-// System.Numerics'.
+// A stand-in for the Unity engine, which is not rebuilt: vectors, quaternions (System.Numerics' math),
+// transforms, Mathf and Random, on the engine's axes: x right, y up, z forward.
 using N = System.Numerics;
 
 namespace UnityEngine {
@@ -54,7 +53,7 @@ namespace UnityEngine {
 
 		public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
 
-		/// <summary> Turns by degrees about z, then x, then y. </summary>
+		// Degrees about z, then x, then y.
 		public static Quaternion Euler(Vector3 euler) {
 			const float toRadians = Mathf.PI / 180f;
 			return new Quaternion(N.Quaternion.CreateFromYawPitchRoll(euler.y * toRadians, euler.x * toRadians, euler.z * toRadians));
@@ -62,19 +61,14 @@ namespace UnityEngine {
 
 		public static Quaternion Inverse(Quaternion rotation) => new Quaternion(N.Quaternion.Inverse(rotation.value));
 
-		/// <summary> Turns z to forward, with y leaning to up. </summary>
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up) {
-			N.Vector3 f = N.Vector3.Normalize(forward);
-			N.Vector3 r = N.Vector3.Normalize(N.Vector3.Cross(up, f));
-			N.Vector3 u = N.Vector3.Cross(f, r);
-			return new Quaternion(N.Quaternion.CreateFromRotationMatrix(new N.Matrix4x4(r.X, r.Y, r.Z, 0f, u.X, u.Y, u.Z, 0f, f.X, f.Y, f.Z, 0f, 0f, 0f, 0f, 1f)));
-		}
+		// CreateWorld turns z to the opposite of the forward it is given.
+		public static Quaternion LookRotation(Vector3 forward, Vector3 up) => new Quaternion(N.Quaternion.CreateFromRotationMatrix(N.Matrix4x4.CreateWorld(N.Vector3.Zero, forward * -1f, up)));
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.value * b.value);
 		public static Vector3 operator *(Quaternion rotation, Vector3 point) => N.Vector3.Transform(point, rotation.value);
 	}
 
-	/// <summary> Position and rotation, local and in the world through the parents (no scale). </summary>
+	// Local, and world through the parents; no scale.
 	public class Transform : Component {
 		public Transform parent;
 		public Vector3 localPosition;
@@ -93,7 +87,6 @@ namespace UnityEngine {
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;
 
-		/// <summary> Turns by degrees about its own axes. </summary>
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
 		public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
@@ -115,7 +108,7 @@ namespace UnityEngine {
 
 		public static float Range(float min, float max) => min + (max - min) * random.NextSingle();
 
-		/// <summary> max is excluded; min when the two are equal. </summary>
+		// max excluded; min when equal.
 		public static int Range(int min, int max) => random.Next(min, max);
 	}
 }

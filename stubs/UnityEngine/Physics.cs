@@ -5,7 +5,7 @@ using N = System.Numerics;
 
 namespace UnityEngine {
 
-	/// <summary> An axis-aligned box of the given size, centred on its transform. </summary>
+	// An axis-aligned box, centred on its transform.
 	public class Collider : Component {
 		public Vector3 size = new Vector3(1f, 1f, 1f);
 
@@ -33,7 +33,7 @@ namespace UnityEngine {
 	public static class Physics {
 		const int IgnoreRaycastLayer = 2;
 
-		/// <summary> Every collider that the ray enters, in the order the colliders were created. </summary>
+		// Every collider that the ray enters, in creation order.
 		public static RaycastHit[] RaycastAll(Ray ray) {
 			return Engine.components.OfType<Collider>().Where(collider => collider.gameObject.layer != IgnoreRaycastLayer)
 				.Select(collider => Entry(ray, collider.bounds)).Where(distance => distance >= 0f)
