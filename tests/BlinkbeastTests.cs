@@ -59,7 +59,7 @@ public class BlinkbeastTests {
 		Assert.All(floor, blink => Assert.Equal(1f, blink.y, 3));
 		Assert.All(ceiling, blink => Assert.Equal(2f, blink.y, 3));
 		foreach(Vector3 blink in floor.Concat(ceiling)) {
-			// Its distance from the camera, and 1 m more, short of the near wall's in its direction.
+			// Within the band, and 1 m further on in its direction is still short of the near walls.
 			float distance = Vector3.Distance(new Vector3(blink.x, 1f, blink.z), camera.transform.position);
 			Assert.InRange(distance, 0.999f, 8.001f);
 			Assert.True(distance + 1f < 2.001f * distance / Mathf.Abs(blink.x));
