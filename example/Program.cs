@@ -11,16 +11,21 @@ public static class Program {
 		return box;
 	}
 
+	// The floor's top at 0, the ceiling at height, and four walls half out from the middle.
+	public static void Room(float half, float height) {
+		float span = 2f * half + 2f;
+		Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(span, 1f, span));
+		Box("Ceiling", new Vector3(0f, height + 0.5f, 0f), new Vector3(span, 1f, span));
+		for(int side = -1; side <= 1; side += 2) {
+			Box("Wall", new Vector3(0f, height / 2f, (half + 0.5f) * side), new Vector3(span, height, 1f));
+			Box("Wall", new Vector3((half + 0.5f) * side, height / 2f, 0f), new Vector3(1f, height, span));
+		}
+	}
+
 	public static void Main() {
 		Screen.width = 1280;
 		Screen.height = 720;
-		// A room 30 m square and 4 m high.
-		Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(32f, 1f, 32f));
-		Box("Ceiling", new Vector3(0f, 4.5f, 0f), new Vector3(32f, 1f, 32f));
-		for(int side = -1; side <= 1; side += 2) {
-			Box("Wall", new Vector3(0f, 2f, 15.5f * side), new Vector3(32f, 4f, 1f));
-			Box("Wall", new Vector3(15.5f * side, 2f, 0f), new Vector3(1f, 4f, 32f));
-		}
+		Room(15f, 4f);
 
 		GameObject player = new GameObject("Player");
 		FirstPersonController controller = player.AddComponent<FirstPersonController>();

@@ -12,12 +12,7 @@ public class BlinkbeastTests {
 	// A room with the floor's top at 0, the ceiling at 3, walls 20 m out and the camera 1 m up in the middle.
 	public BlinkbeastTests() {
 		Engine.Reset();
-		Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(50f, 1f, 50f));
-		Box("Ceiling", new Vector3(0f, 3.5f, 0f), new Vector3(50f, 1f, 50f));
-		for(int side = -1; side <= 1; side += 2) {
-			Box("Wall", new Vector3(0f, 1.5f, 20.5f * side), new Vector3(50f, 3f, 1f));
-			Box("Wall", new Vector3(20.5f * side, 1.5f, 0f), new Vector3(1f, 3f, 50f));
-		}
+		Room(20f, 3f);
 		camera = new GameObject("Camera").AddComponent<Camera>();
 		camera.transform.position = new Vector3(0f, 1f, 0f);
 	}
