@@ -123,8 +123,8 @@ public class Blinkbeast : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A wait of 0 makes the loop blink again in the same frame without yielding, so several
-	/// rewinds can happen at once.
+	/// A wait shorter than a frame makes the loop blink again in the same frame, so several rewinds
+	/// can happen at once.
 	/// </summary>
 	IEnumerator FreakoutRewind(int blinks, int minRewind, int maxRewind, float minWait, float maxWait) {
 		for(int i = 0; i < blinks; i++) {
@@ -132,7 +132,6 @@ public class Blinkbeast : MonoBehaviour {
 			while(waitLeft > 0f) {
 				waitLeft -= Time.deltaTime;
 				if(waitLeft < 0f) {
-					waitLeft = UnityEngine.Random.Range(minWait, maxWait);
 					// Random.Range with ints excludes the max, so with 1 and 3 this rewinds 1 or 2
 					// steps back.
 					BlinkRewind(UnityEngine.Random.Range(minRewind,maxRewind));
@@ -161,7 +160,9 @@ public class Blinkbeast : MonoBehaviour {
 		float height = 0f;
 		Vector3 dir = forward * Mathf.Cos(angle) + right * Mathf.Sin(angle) + new Vector3(0f, height, 0f); 
 		Ray ray = new Ray(PlayerCamera.transform.position, dir);
+		boxCollider.enabled = false;
 		RaycastHit[] hits = Physics.RaycastAll(ray);
+		boxCollider.enabled = true;
 		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		// With no hit in the chosen direction the creature stays where it is.
 		if(hits.Length > 0) {
@@ -195,7 +196,11 @@ public class Blinkbeast : MonoBehaviour {
 		Vector3 delta = transform.position - PlayerCamera.transform.position;
 		Ray ray = new Ray(PlayerCamera.transform.position, delta * Mathf.Sign(newDistance));
 		RaycastHit hit;
-		if(Physics.Raycast(ray, out hit, 100f)) {
+		// With its own collider off, the cast finds only walls.
+		boxCollider.enabled = false;
+		bool hitWall = Physics.Raycast(ray, out hit, 100f);
+		boxCollider.enabled = true;
+		if(hitWall) {
 			// Refuses the blink if a wall lies closer than the target distance less the margin.
 			if(hit.distance < Mathf.Abs(newDistance) - minDistanceFromWalls) {
 				return false;

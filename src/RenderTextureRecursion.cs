@@ -46,8 +46,10 @@ public class RenderTextureRecursion : MonoBehaviour {
 			horiz = (int)(Screen.width/size.x);
 			vert = (int)(Screen.height/size.y);
 		}
-		// Changing the size of a created RenderTexture requires a release first, so the size is
-		// written only when it differs.
+		// Changing the size of a created RenderTexture requires a release first, so a texture is
+		// released and resized only when its size differs.
+		if(main.width != horiz || main.height != vert) { main.Release(); }
+		if(back.width != horiz || back.height != vert) { back.Release(); }
 		if(main.width != horiz) { main.width = horiz; }
 		if(back.width != horiz) { back.width = horiz; }
 		if(main.height != vert) { main.height = vert; }

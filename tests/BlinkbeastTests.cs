@@ -99,9 +99,13 @@ public class BlinkbeastTests {
 		Assert.Empty(Blinks(beast, 30, 0.1f));
 	}
 
-	[Fact]
-	public void FollowBringsItBackIntoTheBandAfterTheWait() {
-		Blinkbeast beast = Creature(16f);
+	// From 2 m it blinks out past its own collider.
+	[Theory]
+	[InlineData(16f)]
+	[InlineData(2f)]
+	public void FollowBringsItBackIntoTheBandAfterTheWait(float z) {
+		Blinkbeast beast = Creature(z);
+		beast.gameObject.layer = 0;
 		beast.Follow = true;
 
 		Assert.Empty(Blinks(beast, 2, 0.1f));
@@ -128,5 +132,20 @@ public class BlinkbeastTests {
 		beast.Rewind = true;
 		Run(100, 0.1f);
 		Assert.Equal(4f, beast.transform.position.z, 3);
+	}
+
+	[Fact]
+	public void TheFreakOutStopsAfterItsTwentyRewinds() {
+		Blinkbeast beast = Creature(3f);
+		beast.tickMin = beast.tickMax = 0.1f;
+		beast.Banished = true;
+		beast.restoreChance = 0f;
+		Run(100, 0.15f);
+		beast.tickMin = beast.tickMax = 1000f;
+		beast.Rewind = true;
+		Run(200, 0.15f);
+
+		// 20 rewinds of 1 or 2 steps leave 60 of the 100 entries.
+		Assert.True(beast.BlinkRewind(59));
 	}
 }

@@ -154,5 +154,7 @@ namespace UnityEngine {
 			this.width = width;
 			this.height = height;
 		}
+
+		public void Release() { }
 	}
 }

@@ -8,6 +8,7 @@ namespace UnityEngine {
 	// An axis-aligned box, centred on its transform.
 	public class Collider : Component {
 		public Vector3 size = new Vector3(1f, 1f, 1f);
+		public bool enabled = true;
 
 		public Bounds bounds => new Bounds { center = transform.position, extents = size * 0.5f };
 	}
@@ -35,7 +36,7 @@ namespace UnityEngine {
 
 		// Every collider that the ray enters, in creation order.
 		public static RaycastHit[] RaycastAll(Ray ray) {
-			return Engine.components.OfType<Collider>().Where(collider => collider.gameObject.layer != IgnoreRaycastLayer)
+			return Engine.components.OfType<Collider>().Where(collider => collider.enabled && collider.gameObject.layer != IgnoreRaycastLayer)
 				.Select(collider => Entry(ray, collider.bounds)).Where(distance => distance >= 0f)
 				.Select(distance => new RaycastHit { distance = distance, point = ray.origin + ray.direction * distance }).ToArray();
 		}
