@@ -145,7 +145,7 @@ public class BlinkbeastTests {
 		beast.Rewind = true;
 		Run(200, 0.15f);
 
-		// 20 rewinds of 1 or 2 steps leave 60 of the 100 entries.
+		// 20 rewinds of 1 or 2 steps leave 60 or more of the 100 entries.
 		Assert.True(beast.BlinkRewind(59));
 	}
 }
