@@ -28,7 +28,8 @@ public class Blinkbeast : MonoBehaviour {
 	private float timeToNextTick;
 	private Vector3 homePosition;
 	List<Vector3> pastPositions = new List<Vector3>();
-	public float followMinWait; private Collider boxCollider;
+	public float followMinWait;
+	private Collider boxCollider;
 
 	public bool CeilingWalk;
 	public bool Banished;
