@@ -158,8 +158,7 @@ public class Blinkbeast : MonoBehaviour {
 		forward.Scale(new Vector3(1f,0f,1f));
 		Vector3 right = PlayerCamera.transform.right;
 		right.Scale(new Vector3(1f,0f,1f));
-		float height = 0f;
-		Vector3 dir = forward * Mathf.Cos(angle) + right * Mathf.Sin(angle) + new Vector3(0f, height, 0f); 
+		Vector3 dir = forward * Mathf.Cos(angle) + right * Mathf.Sin(angle);
 		Ray ray = new Ray(PlayerCamera.transform.position, dir);
 		boxCollider.enabled = false;
 		RaycastHit[] hits = Physics.RaycastAll(ray);
