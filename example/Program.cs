@@ -68,7 +68,7 @@ public static class Program {
 		recursion.maxFrameTime = 1.5f;
 
 		for(int frame = 1; frame <= 1200; frame++) {
-			// Keypad Enter twice; the creature's jobs set by hand, as another script would.
+			// Keypad Enter twice; the creature's modes set by hand, as another script would.
 			if(frame == 300 || frame == 900) { Input.Press(KeyCode.KeypadEnter); }
 			if(frame == 180) { beast.Charge = true; }
 			if(frame == 480) { beast.Follow = true; }
